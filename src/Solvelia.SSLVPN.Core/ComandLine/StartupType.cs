@@ -1,0 +1,7 @@
+namespace Solvelia.SSLVPN.Core.ComandLine;
+
+public enum StartupType
+{
+    Default,
+    Exception
+}

@@ -1,0 +1,6 @@
+namespace Solvelia.SSLVPN.Enumerations;
+
+public enum ErrorCode
+{
+    ClientIsAlreadyRunning
+}

@@ -1,0 +1,6 @@
+namespace Solvelia.SSLVPN.Models.Settings;
+
+public class SystemSettings
+{
+    public bool BlockShutdown { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Solvelia.SSLVPN.Utilities;
+
+public static class SystemInformationUtility
+{
+    public static string GetMachineName() => Environment.MachineName;
+}
