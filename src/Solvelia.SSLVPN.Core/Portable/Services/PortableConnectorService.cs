@@ -20,7 +20,12 @@ public class PortableConnectorService(IConnectionStore connectionStore, IClientL
 
     private void OnNetworkAvailabilityChanged(object sender, NetworkAvailabilityEventArgs e)
     {
-        foreach (var connection in connectionStore.Connections.Where(connection => !e.IsAvailable && connection.IsConnected))
+        if (e.IsAvailable)
+        {
+            return;
+        }
+
+        foreach (var connection in connectionStore.Connections.Where(connection => connection.IsConnected))
         {
             connection.IsConnected = false;
             logger.LogWarning("Disconnected, network is not available", connection.Name);
