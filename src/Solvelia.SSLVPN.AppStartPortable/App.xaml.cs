@@ -70,7 +70,7 @@ namespace Solvelia.SSLVPN.AppStartPortable
         }
 
 
-        protected override async void OnExit(ExitEventArgs e)
+        protected override void OnExit(ExitEventArgs e)
         {
             _initializer?.Dispose();
 
@@ -78,7 +78,7 @@ namespace Solvelia.SSLVPN.AppStartPortable
             {
                 if (_host != null)
                 {
-                    await _host.StopAsync();
+                    _host.StopAsync().GetAwaiter().GetResult();
                 }
             }
 

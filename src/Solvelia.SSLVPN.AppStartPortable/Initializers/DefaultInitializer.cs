@@ -116,19 +116,19 @@ namespace Solvelia.SSLVPN.AppStartPortable.Initializers
             ShowMainWindow();
         }
 
-        public async void Dispose()
+        public void Dispose()
         {
-            await _portableAppFunctionsHandler.CloseDbAsync();
-            await _dbDataService.CloseConnectionAsync();
+            _portableAppFunctionsHandler.CloseDbAsync().GetAwaiter().GetResult();
+            _dbDataService.CloseConnectionAsync().GetAwaiter().GetResult();
 
             _writeQueueService.Dispose();
 
-            await _portableAppFunctionsHandler.StopNetworkMonitorAsync();
-            await _portableConnectorService.StopAsync(CancellationToken.None);
+            _portableAppFunctionsHandler.StopNetworkMonitorAsync().GetAwaiter().GetResult();
+            _portableConnectorService.StopAsync(CancellationToken.None).GetAwaiter().GetResult();
 
             if (_connectionHandler != null)
             {
-                await _connectionHandler.DisconnectFromAllAsync();
+                _connectionHandler.DisconnectFromAllAsync().GetAwaiter().GetResult();
             }
 
             if (_mainWindow?.DataContext is PortableMainWindowVm mainWindowVm)
