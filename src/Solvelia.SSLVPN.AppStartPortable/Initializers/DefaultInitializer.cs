@@ -69,7 +69,7 @@ namespace Solvelia.SSLVPN.AppStartPortable.Initializers
 
         public async Task InitializeAsync()
         {
-            RunInstanceLinstener();
+            RunInstanceListener();
 
             // initialize portable store
             _portableStore.Initialize();
@@ -211,7 +211,7 @@ namespace Solvelia.SSLVPN.AppStartPortable.Initializers
                 );
         }
 
-        private void RunInstanceLinstener()
+        private void RunInstanceListener()
         {
             _ = Task.Run(() =>
             {
