@@ -108,7 +108,7 @@ namespace Solvelia.SSLVPN.AppStartPortable
                 _logger?.LogError(13002, "Error occured while closing application via tray icon, exception: '{ex}'", ex.Message);
             }
 
-            if (e.ReasonSessionEnding == System.Windows.ReasonSessionEnding.Shutdown &&
+            if (e.ReasonSessionEnding == ReasonSessionEnding.Shutdown &&
                 appStore.Settings.BlockShutdown && anyConnections)
             {
                 e.Cancel = true;

@@ -25,7 +25,7 @@ namespace Solvelia.SSLVPN.AppStartPortable.Factories
                 .ConfigureLogging((hostingContext, logging) =>
                 {
                     logging.ClearProviders();
-                    logging.SetMinimumLevel(Microsoft.Extensions.Logging.LogLevel.Error);
+                    logging.SetMinimumLevel(LogLevel.Error);
                 });
 
         private static IHostBuilder CreateDefaultBuilder(StartupEventArgs args) =>

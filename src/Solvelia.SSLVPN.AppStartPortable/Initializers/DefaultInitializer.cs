@@ -202,7 +202,7 @@ namespace Solvelia.SSLVPN.AppStartPortable.Initializers
         private static void ShowErrorMessageBox()
         {
             MessageBox.Show(
-                    SSLVPN.Gui.Extensions.ApplicationResourceExtension.GetErrorString(ErrorCode.ClientIsAlreadyRunning),
+                    ApplicationResourceExtension.GetErrorString(ErrorCode.ClientIsAlreadyRunning),
                     "Solvelia VPN Client",
                     MessageBoxButton.OK,
                     MessageBoxImage.Error,
